@@ -84,8 +84,8 @@ public class EscapeRoomManager : MonoBehaviour
     {
         // Example: 125.7 s gives minutes 2 and seconds 5, formatted "02:05"; minutes are not
         // capped at 59.
-        int minutes = Mathf.FloorToInt(elapsedTime / 60F);
-        int seconds = Mathf.FloorToInt(elapsedTime % 60F);
+        int minutes = Mathf.FloorToInt(elapsedTime / 60f);
+        int seconds = Mathf.FloorToInt(elapsedTime % 60f);
         return string.Format("{0:00}:{1:00}", minutes, seconds);
     }
 
