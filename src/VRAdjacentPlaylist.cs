@@ -44,7 +44,7 @@ public class VRAdjacentPlaylist : MonoBehaviour
         {
             audioSource.clip = playlist[index];
             audioSource.Play();
-            UnityEngine.Debug.Log($"Playing next playlist track: '{playlist[index].name}'");
+            Debug.Log($"Playing next playlist track: '{playlist[index].name}'");
         }
     }
 }

@@ -52,7 +52,7 @@ public class VRPauseMenu : MonoBehaviour
     {
         isPaused = true;
         // Stops the escape timer, door and safe animations because they use Time.deltaTime.
-        UnityEngine.Time.timeScale = 0f;
+        Time.timeScale = 0f;
 
         if (pauseMenuCanvas != null)
         {
@@ -64,7 +64,7 @@ public class VRPauseMenu : MonoBehaviour
     public void ResumeGame()
     {
         isPaused = false;
-        UnityEngine.Time.timeScale = 1f;
+        Time.timeScale = 1f;
 
         if (pauseMenuCanvas != null)
         {
@@ -74,21 +74,21 @@ public class VRPauseMenu : MonoBehaviour
 
     public void RestartGame()
     {
-        UnityEngine.Time.timeScale = 1f;
+        Time.timeScale = 1f;
         // Time scale is reset first; otherwise the reloaded scene would start frozen.
-        UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 
     public void ExitGame()
     {
-        UnityEngine.Debug.Log("Exiting game...");
-        UnityEngine.Application.Quit();
+        Debug.Log("Exiting game...");
+        Application.Quit();
     }
 
     private void PositionMenuInFront()
     {
         // Requires a camera tagged MainCamera; otherwise Camera.main is null and this throws.
-        Transform cam = UnityEngine.Camera.main.transform;
+        Transform cam = Camera.main.transform;
         pauseMenuCanvas.transform.position = cam.position + (cam.forward * distanceFromCamera);
         pauseMenuCanvas.transform.LookAt(cam);
         // LookAt points the canvas's forward at the camera; a 180° turn makes the UI face the

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.XR.Interaction.Toolkit;
@@ -107,7 +108,7 @@ public class VRSafe : MonoBehaviour
         }
     }
 
-    private System.Collections.IEnumerator OpenSafe()
+    private IEnumerator OpenSafe()
     {
         // Set at the start so presses during the swing are ignored.
         isOpened = true;

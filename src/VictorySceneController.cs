@@ -28,8 +28,8 @@ public class VictorySceneController : MonoBehaviour
         }
 
         // Ensure cursor is unlocked and visible for UI interaction
-        UnityEngine.Cursor.lockState = UnityEngine.CursorLockMode.None;
-        UnityEngine.Cursor.visible = true;
+        Cursor.lockState = CursorLockMode.None;
+        Cursor.visible = true;
     }
 
     public void OnPlayAgainClicked()
