@@ -1,5 +1,5 @@
-// The jobs of ../shared/JOBS.md, run through the start's own scenes and commands, then the rules
-// that they rest on.
+// Each part of the room, played through the start's own scenes and commands, then the rules that
+// they rest on.
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
